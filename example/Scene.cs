@@ -76,7 +76,7 @@ public static class Scene
         string[] states = { "Idle", "Left", "Right", "Fall", "TurnLeft", "TurnRight" };
         for (int i = 0; i < states.Length; i++)
             c.states[i] = states[i];
-        c.triggers["Shoot"] = ("Shoot", 0.3f);
+        c.triggers["Shoot"] = ("Shoot", 0.15f);
         return c;
     }
 

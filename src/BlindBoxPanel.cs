@@ -144,30 +144,12 @@ public class BlindBoxPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Requires and deducts 1000 gold as well, even though it is reached from the ad buttons.
+    /// Shows the rewarded video under the current stage's key; OnAdRes opens the box at that
+    /// stage's odds without touching gold.
     /// </summary>
     void Advertising()
     {
-        if (manager.gameStatus.Gold < 1000)
-        {
-            freeGoldPanel.Show();
-            return;
-        }
-
-        if (stage == 1)
-        {
-            RandShirt(85, 95);
-        }
-        else if(stage == 2)
-        {
-            RandShirt(60, 75);
-        }else
-        {
-            RandShirt(0, 45);
-        }
-        panel[0].SetActive(false);
-        panel[1].SetActive(false);
-        manager.gameStatus.Gold -= 1000;
+        BaseManager<ADSManager>.Instance.ShowRewardAd(CmdConst.AD_Dakaimanghe + stage);
     }
 
     /// <summary>

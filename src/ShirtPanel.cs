@@ -152,9 +152,6 @@ public class ShirtPanel : MonoBehaviour
     }
     public void Show()
     {
-        toggle1.isOn = true;
-        toggle2.isOn = false;
-        toggle3.isOn = false;
         mote.SetActive(true);
         // A new box is created for every shirt on each Show; Close destroys them, so Show and
         // Close must stay paired or duplicates pile up.
@@ -168,6 +165,10 @@ public class ShirtPanel : MonoBehaviour
             g.transform.localScale = new Vector3(1, 1, 1);
             g.transform.localRotation = Quaternion.Euler(0, 0, 0);
         }
+        // Set after the tiles exist, since a toggle turned off clicks the first tile of its tab.
+        toggle1.isOn = true;
+        toggle2.isOn = false;
+        toggle3.isOn = false;
         // Different factors for the two displays: a speed total of 0.0012 shows "+12", a strength
         // total of 0.05 shows "+50". Ceil rounds any fraction up.
         text[5].text = "+" + Mathf.Ceil(manager.shirtSpeed * 10000).ToString();

@@ -56,3 +56,92 @@ public class DataTests
         Assert.All(tasks.Take(5), t => Assert.Equal(1, t.Tab));
     }
 }
+
+public class DailyResetTests
+{
+    /// <summary>A day runs from 05:00 to 05:00: a save stamped before the last 05:00 is a new day.</summary>
+    [Fact]
+    public void LoadGameResetsDailyCountersOnlyAfterFiveOClock()
+    {
+        GameManager manager = Launch.Start();
+        System.DateTime now = System.DateTime.Now;
+        System.DateTime boundary = (now.Hour < 5 ? now.AddDays(-1) : now).Date.AddHours(5);
+        foreach (var (stamp, reset) in new[] { (boundary.AddMinutes(-1), true), (boundary.AddSeconds(1), false) })
+        {
+            GameStatus s = manager.gameStatus;
+            s.PassScenePerDay = s.GoalNumPerDay = s.VideoNumPerDay = 4;
+            s.Tasks[0] = 2;
+            s.GoalNumTotal = 9;
+            (s.Year, s.Month, s.Day, s.Hour, s.Minute, s.Second) = (stamp.Year, stamp.Month, stamp.Day, stamp.Hour, stamp.Minute, stamp.Second);
+            File.WriteAllText(Application.persistentDataPath + "/GameStatus.json", JsonUtility.ToJson(s));
+            manager.LoadGame();
+            Assert.Equal(reset ? (0, 0, 0, 1) : (4, 4, 4, 2), (manager.gameStatus.PassScenePerDay, manager.gameStatus.GoalNumPerDay, manager.gameStatus.VideoNumPerDay, manager.gameStatus.Tasks[0]));
+            Assert.Equal(9, manager.gameStatus.GoalNumTotal);
+        }
+    }
+}
+
+public class ShotTests
+{
+    static Ball Shot(GameManager manager, int status)
+    {
+        Ball ball = manager.CreateBall(new Vector3(0, 0, 2), BallType.Normal);
+        ball.PlayerShoot(status, 20, 10, 4);
+        return ball;
+    }
+
+    [Fact]
+    public void PlayerShotGoesToGoalTurnedByRunAndSlowsToItsFloor()
+    {
+        GameManager manager = Launch.Start();
+        Ball left = Shot(manager, 1), straight = Shot(manager, 0), right = Shot(manager, 5);
+        Assert.True(left.velocity.x < 0 && right.velocity.x > 0 && straight.velocity.x == 0);
+        Assert.True(straight.velocity.z > 0 && !straight.IsReady());
+        Engine.Step();
+        Assert.Equal(16, straight.speed, 3);
+        Engine.Run(0.1f);
+        Assert.Equal(10, straight.speed, 3);
+        Ball incoming = manager.CreateBall(new Vector3(5, 0, 5), BallType.Normal);
+        incoming.SetVelocity(new Vector3(0, 0, -1), 15, 3, 0);
+        Assert.True(incoming.IsReady());
+        Engine.Run(1);
+        Assert.False(incoming);
+    }
+
+    [Fact]
+    public void OpponentTakesOnlyForwardHitsAndFliesOffWhenOutOfBlood()
+    {
+        GameManager manager = Launch.Start();
+        Engine.Run(1);
+        Role back = GameObject.Find("Opponents").transform.GetChild(2).GetComponent<Role>();
+        back.Damage(100, new Vector3(0, 0, -1));
+        Engine.Run(0.5f);
+        Assert.Equal(15, back.transform.position.z, 1);
+        int kills = manager.gameStatus.KillTotal;
+        back.Damage(100, new Vector3(0, 0, 1));
+        Engine.Run(0.5f);
+        Assert.Equal(kills + 1, manager.gameStatus.KillTotal);
+        Assert.True(back.transform.position.y > 1);
+        Engine.Run(3);
+        Assert.Equal(0, back.transform.position.y, 1);
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
+    public void FireBallSkillTurnsKicksIntoFireBallsForFiveSeconds()
+    {
+        GameManager first = Launch.Start();
+        first.gameStatus.Skill = UniqueSkill.FireBall;
+        first.gameStatus.ChapterBuffs.Add(BuffType.FullPower);
+        first.SaveGame();
+        GameManager manager = Launch.Again(first);
+        new GameConsole().Run("click StartPanel/StartButton");
+        Engine.Run(4.5f);
+        manager.player.Fire();
+        Assert.True(manager.player.playerProperty.doingUniqueSkill);
+        Engine.Run(2);
+        Assert.Contains(GameObject.Find("Balls").transform.Cast<Transform>(), b => b.GetComponent<Ball>().type == BallType.Fire);
+        Engine.Run(3.1f);
+        Assert.False(manager.player.playerProperty.doingUniqueSkill);
+    }
+}

@@ -102,6 +102,9 @@ public class GameConsole
         Toggle toggle = t.GetComponent<Toggle>();
         if (toggle != null)
             sb.AppendLine(PathOf(t) + " = " + (toggle.isOn ? "开" : "关"));
+        Button button = t.GetComponent<Button>();
+        if (button != null && button.enabled)
+            sb.AppendLine(PathOf(t) + " [按钮]");
         Image image = t.GetComponent<Image>();
         if (image != null && image.enabled && image.sprite != null)
             sb.AppendLine(PathOf(t) + " = [" + image.sprite.name + "]");

@@ -420,10 +420,10 @@ public static class Scene
         blindBox.role = blindBox.mote.GetComponent<Role>();
 
         // Result models
-        GameObject prizeHair = RoleObject("PrizeHairModel", false);
+        GameObject prizeHair = Obj("PrizeHairModel", null, false);
         GameObject prizeBall = Obj("PrizeBallModel", null, false);
         resultPanel.mote = prizeHair;
-        resultPanel.bodyHair = prizeHair.GetComponent<Role>().bodyHair[0];
+        resultPanel.bodyHair = Body(prizeHair.transform, "0", RoleAnimation());
         resultPanel.moteBall = prizeBall;
         resultPanel.ballModels = BallModels(prizeBall.transform);
 

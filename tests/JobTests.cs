@@ -91,6 +91,19 @@ public class JobTests
     }
 
     [Fact]
+    public void ChapterEndOffersItsPrizeAndNoBuffs()
+    {
+        GameManager manager = Saved(s => s.SceneID = 10);
+        Run("click StartPanel/StartButton", "wait 95");
+        Assert.Equal("莫西干", Launch.Text("ResultPanel/jinduPrize/Text"));
+        Run("click ResultPanel/jinduPrize/Button1", "click ResultPanel/jiangli/Button1");
+        Assert.False(Shown("ResultPanel/skill"));
+        GameStatus save = SaveFile();
+        Assert.Equal((2, 1, 2), (save.ChapterID, save.SceneID, save.Hairs[2]));
+        Assert.Equal(0, Engine.ExceptionCount);
+    }
+
+    [Fact]
     public void LossRevivesByVideoOrEndsInSummary()
     {
         GameManager manager = Launch.Start();

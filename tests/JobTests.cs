@@ -29,7 +29,7 @@ public class JobTests
         GameManager first = Launch.Start();
         change(first.gameStatus);
         first.SaveGame();
-        return Launch.Again(first, noAd);
+        return Launch.Again(noAd);
     }
 
     static GameStatus SaveFile()
@@ -47,7 +47,7 @@ public class JobTests
         Assert.True(Shown("PlayPanel"));
         Assert.False(Shown("StartPanel"));
 
-        manager = Launch.Again(manager);
+        manager = Launch.Again();
         Assert.True(Shown("StartPanel"));
         Assert.Equal("第1章 第1关 初出茅庐", Launch.Text("StartPanel/board/Text"));
         Assert.Equal("日本", Launch.Text("StartPanel/board/Text2"));

@@ -37,7 +37,7 @@ public static class Launch
     }
 
     /// <summary>A second launch on the same save, past the first match that a new save starts.</summary>
-    public static GameManager Again(GameManager first, bool noAd = false)
+    public static GameManager Again(bool noAd = false)
     {
         return Start(Application.persistentDataPath, noAd);
     }

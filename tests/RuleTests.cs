@@ -134,7 +134,7 @@ public class ShotTests
         first.gameStatus.Skill = UniqueSkill.FireBall;
         first.gameStatus.ChapterBuffs.Add(BuffType.FullPower);
         first.SaveGame();
-        GameManager manager = Launch.Again(first);
+        GameManager manager = Launch.Again();
         new GameConsole().Run("click StartPanel/StartButton");
         Engine.Run(4.5f);
         manager.player.Fire();

@@ -41,13 +41,11 @@ namespace ByteDance.Union
 
     public sealed class AdSlot
     {
-        public string CodeId { get; private set; }
-
         public sealed class Builder
         {
             readonly AdSlot slot = new AdSlot();
 
-            public Builder SetCodeId(string codeId) { slot.CodeId = codeId; return this; }
+            public Builder SetCodeId(string codeId) { return this; }
             public Builder SetSupportDeepLink(bool support) { return this; }
             public Builder SetImageAcceptedSize(int width, int height) { return this; }
             public Builder SetOrientation(AdOrientation orientation) { return this; }

@@ -186,11 +186,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
-        }
-
         public void Invoke(string methodName, float time)
         {
             Engine.Invoke(this, methodName, time);

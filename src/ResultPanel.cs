@@ -370,6 +370,7 @@ public class ResultPanel : MonoBehaviour
     {
         // Play restarts with a 90 s timer. A revive continues with 30 s.
         manager.time = 90f;
+        manager.player.ResetPlayer();
         manager.Play();
     }
 

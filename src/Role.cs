@@ -849,7 +849,7 @@ public class Role : MonoBehaviour
                         }
                     }
                     // During the fire-ball skill the ball becomes Fire and is shot at 1.2 times
-                    // speed. The normal shot below is still called afterward.
+                    // speed. Otherwise it gets the normal shot.
                     if (playerProperty.doingUniqueSkill && manager.gameStatus.Skill == UniqueSkill.FireBall)
                     {
                         other.gameObject.GetComponent<Ball>().type = BallType.Fire;
@@ -858,7 +858,10 @@ public class Role : MonoBehaviour
                             manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].MinShootSpeed,
                             manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].DeclineSpeed);
                     }
-                    other.gameObject.GetComponent<Ball>().PlayerShoot(status, (manager.growthList.growth[0].MaxShootSpeed * playerProperty.shootSpeedUp + manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].MaxShootSpeed + manager.shirtStrength), manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].MinShootSpeed, manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].DeclineSpeed);
+                    else
+                    {
+                        other.gameObject.GetComponent<Ball>().PlayerShoot(status, (manager.growthList.growth[0].MaxShootSpeed * playerProperty.shootSpeedUp + manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].MaxShootSpeed + manager.shirtStrength), manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].MinShootSpeed, manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].DeclineSpeed);
+                    }
                 }
             }
             else

@@ -115,13 +115,17 @@ public class JobTests
         Assert.True(Shown("PlayPanel"));
         Assert.InRange(manager.time, 29, 30);
 
-        manager = Launch.Start(null, noAd: true);
-        Run("wait 4");
+        manager = Saved(s => s.ChapterBuffs.Add(BuffType.Split), noAd: true);
+        Run("click StartPanel/StartButton", "wait 4.5");
+        Assert.Equal(2, manager.player.playerProperty.splitNum);
         manager.time = 0.01f;
         Run("wait 0.1", "click ResultPanel/bushi/Button", "wait 7");
         Assert.True(Shown("ResultPanel/jiesuan"));
         Assert.Equal("/2", Launch.Text("ResultPanel/jiesuan/Text2"));
-        Run("click ResultPanel/jiesuan/Button2");
+        Run("click ResultPanel/jiesuan/Button1", "wait 4.5");
+        Assert.Equal(2, manager.player.playerProperty.splitNum);
+        manager.time = 0.01f;
+        Run("wait 0.1", "click ResultPanel/bushi/Button", "wait 7", "click ResultPanel/jiesuan/Button2");
         Assert.True(Shown("StartPanel"));
         Assert.Equal(0, Engine.ExceptionCount);
     }

@@ -139,8 +139,17 @@ public class ShotTests
         Engine.Run(4.5f);
         manager.player.Fire();
         Assert.True(manager.player.playerProperty.doingUniqueSkill);
-        Engine.Run(2);
-        Assert.Contains(GameObject.Find("Balls").transform.Cast<Transform>(), b => b.GetComponent<Ball>().type == BallType.Fire);
+        float fastest = 0;
+        for (int i = 0; i < 100; i++)
+        {
+            Engine.Step();
+            foreach (Transform b in GameObject.Find("Balls").transform)
+                if (b.GetComponent<Ball>().type == BallType.Fire)
+                    fastest = Mathf.Max(fastest, b.GetComponent<Ball>().speed);
+        }
+        Growth level = manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel];
+        float kick = manager.growthList.growth[0].MaxShootSpeed * manager.player.playerProperty.shootSpeedUp + level.MaxShootSpeed + manager.shirtStrength;
+        Assert.Equal(kick * 1.2f, fastest, 3);
         Engine.Run(3.1f);
         Assert.False(manager.player.playerProperty.doingUniqueSkill);
     }

@@ -296,10 +296,10 @@ public static class Scene
         // Match HUD
         GameObject play = Obj("PlayPanel", canvas);
         Txt(play.transform, "Time");
-        Txt(play.transform, "Goal");
+        Txt(play.transform, "GoalText");
         Obj("Power", play.transform).AddComponent<Slider>();
         Txt(play.transform, "Tip", "左右滑动移动球员");
-        Obj("Buffs", play.transform);
+        Obj("BuffIcons", play.transform);
         Btn(play.transform, "FireButton");
         play.AddComponent<PlayPanel>().buffImage = buffImagePrefab;
 

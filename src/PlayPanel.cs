@@ -22,10 +22,10 @@ public class PlayPanel : MonoBehaviour
         {
             manager = GameObject.Find("GameManager").GetComponent<GameManager>();
             timeText = transform.Find("Time").GetComponent<Text>();
-            goalText = transform.Find("Goal").GetComponent<Text>();
+            goalText = transform.Find("GoalText").GetComponent<Text>();
             power = transform.Find("Power").GetComponent<Slider>();
             tip = transform.Find("Tip").gameObject;
-            buffs = transform.Find("Buffs");
+            buffs = transform.Find("BuffIcons");
             transform.Find("FireButton").GetComponent<Button>().onClick.AddListener(Fire);
         }
     }

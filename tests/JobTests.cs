@@ -267,12 +267,13 @@ public class JobTests
     [Fact]
     public void DroppedBuffsTakeEffectWithIconsAndChapterBuffsApplyAtStart()
     {
-        GameManager manager = Saved(s => s.ChapterBuffs.Add(BuffType.Split));
+        GameManager manager = Saved(s => s.ChapterBuffs.AddRange(new[] { BuffType.Split, BuffType.Teammate }));
         Run("click StartPanel/StartButton", "wait 4.5");
         Assert.Equal(2, manager.player.playerProperty.splitNum);
+        Assert.NotEmpty(manager.player.teammates);
         Run("wait 30");
         Assert.NotEmpty(manager.sceneBuffs);
-        Assert.True(GameConsole.Find("PlayPanel/Buffs").transform.childCount > 0);
+        Assert.True(GameConsole.Find("PlayPanel/BuffIcons").transform.childCount > 0);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

@@ -189,6 +189,8 @@ public class BlindBoxPanel : MonoBehaviour
                         else
                         {
                             manager.gameStatus.Shirts[i] = 2;
+                            manager.shirtSpeed += shirt.Speed;
+                            manager.shirtStrength += shirt.Strength;
                             imgNew.SetActive(true);
                             gold.gameObject.SetActive(false);
                             btn[0].SetActive(true);
@@ -233,6 +235,8 @@ public class BlindBoxPanel : MonoBehaviour
                         else
                         {
                             manager.gameStatus.Shirts[i] = 2;
+                            manager.shirtSpeed += shirt.Speed;
+                            manager.shirtStrength += shirt.Strength;
                             imgNew.SetActive(true);
                             gold.gameObject.SetActive(false);
                             btn[0].SetActive(true);
@@ -277,6 +281,8 @@ public class BlindBoxPanel : MonoBehaviour
                         else
                         {
                             manager.gameStatus.Shirts[i] = 2;
+                            manager.shirtSpeed += shirt.Speed;
+                            manager.shirtStrength += shirt.Strength;
                             imgNew.SetActive(true);
                             gold.gameObject.SetActive(false);
                             btn[0].SetActive(true);

@@ -212,7 +212,7 @@ public class JobTests
     [Fact]
     public void MysteryBoxOpensForGoldOrByVideo()
     {
-        GameManager manager = Saved(s => s.Gold = 500);
+        GameManager manager = Saved(s => { s.Gold = 500; s.Shirts = Enumerable.Repeat(0, 9).ToList(); });
         Run("click StartPanel/BlindBox", "click BlindBoxPanel/Panel1/Button1");
         Assert.True(Shown("Canvas/FreeGoldPanel"));
         manager.gameStatus.Gold = 1000;
@@ -224,6 +224,9 @@ public class JobTests
         Run("click BlindBoxPanel/Panel2/Button1", "wait 3");
         Assert.Equal(2, manager.gameStatus.OpenBoxPerDay);
         Assert.Contains(manager.gameStatus.Gold - gold, new[] { 0, 100, 300, 500 });
+        ShirtInfo[] owned = manager.shirtList.shirts.Where(t => manager.gameStatus.Shirts[t.ID] > 1).ToArray();
+        Assert.NotEmpty(owned);
+        Assert.Equal((owned.Sum(t => t.Speed), owned.Sum(t => t.Strength)), (manager.shirtSpeed, manager.shirtStrength));
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

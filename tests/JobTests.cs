@@ -100,6 +100,12 @@ public class JobTests
         Assert.False(Shown("ResultPanel/skill"));
         GameStatus save = SaveFile();
         Assert.Equal((2, 1, 2), (save.ChapterID, save.SceneID, save.Hairs[2]));
+
+        manager = Saved(s => { s.ChapterID = 2; s.SceneID = 10; });
+        Run("click StartPanel/StartButton", "wait 95");
+        Assert.Equal("火焰足球", Launch.Text("ResultPanel/jinduPrize/Text"));
+        Run("click ResultPanel/jinduPrize/Button1");
+        Assert.Equal(2, manager.gameStatus.Balls[1]);
         Assert.Equal(0, Engine.ExceptionCount);
     }
 

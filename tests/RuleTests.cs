@@ -48,8 +48,13 @@ public class DataTests
             Assert.Equal(buffCount, s.buffs.Length);
             Assert.True(s.Prize >= 2000 ? s.Prize - 2000 < balls : s.Prize - 1000 < hairs);
         }
+        Assert.Equal(2, stages.stageList.Where(s => s.SceneID == 10).Select(s => s.Prize).Distinct().Count());
+        ShirtInfo[] shirts = Load<ShirtList>("Shirt").shirts;
         foreach (RoleInfo r in roles.roles.Append(roles.player))
+        {
             Assert.Equal(buffCount, r.Buff.Length);
+            Assert.True(r.Team == "玩家队" || shirts[r.Shirt].TeamName == r.Team);
+        }
         Assert.Contains(roles.roles, r => r.Team == "玩家队");
         Task[] tasks = Load<TaskList>("Task").tasks;
         Assert.Equal(Enumerable.Range(1, tasks.Length), tasks.Select(t => t.ID));

@@ -96,11 +96,7 @@ public class Ball : MonoBehaviour
     {
         if (other.name == "BallDetector")
         {
-            Role role = other.transform.parent.GetComponent<Role>();
-            if (role)
-            {
-                role.target = this;
-            }
+            other.transform.parent.GetComponent<Role>().target = this;
         }
     }
 }

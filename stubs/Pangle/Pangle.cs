@@ -1,7 +1,6 @@
 // Stand-in for the Pangle ad SDK (not the SDK itself): no network and no video. A requested
 // rewarded video loads at once and, when shown, plays to its end and is rewarded; the NoAd switch
 // makes the network have no ad to give.
-using System;
 
 namespace PangleBase
 {
@@ -35,7 +34,6 @@ namespace ByteDance.Union
 
     public enum AdOrientation
     {
-        Vertical,
         Horizontal
     }
 
@@ -79,11 +77,8 @@ namespace ByteDance.Union
     /// <summary>Wraps a dislike listener for the Java side; there is no Java side here.</summary>
     public sealed class DislikeInteractionCallback
     {
-        readonly IDislikeInteractionListener listener;
-
         public DislikeInteractionCallback(IDislikeInteractionListener listener)
         {
-            this.listener = listener;
         }
     }
 
@@ -101,10 +96,9 @@ namespace ByteDance.Union
         }
     }
 
-    public sealed class RewardVideoAd : IDisposable
+    public sealed class RewardVideoAd
     {
         IRewardAdInteractionListener listener;
-        bool disposed;
 
         public void SetRewardAdInteractionListener(IRewardAdInteractionListener listener)
         {
@@ -114,7 +108,7 @@ namespace ByteDance.Union
         /// <summary>Plays the video to its end at once: shown, completed, rewarded, closed.</summary>
         public void ShowRewardVideoAd()
         {
-            if (disposed || listener == null)
+            if (listener == null)
                 return;
             listener.OnAdShow();
             listener.OnVideoComplete();
@@ -124,7 +118,6 @@ namespace ByteDance.Union
 
         public void Dispose()
         {
-            disposed = true;
         }
     }
 

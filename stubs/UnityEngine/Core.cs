@@ -75,10 +75,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; private set; }
 
-        public GameObject() : this("GameObject")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -118,11 +114,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component
         {
             return (T)Engine.AddComponent(this, typeof(T));
-        }
-
-        public Component AddComponent(Type type)
-        {
-            return Engine.AddComponent(this, type);
         }
 
         /// <summary>Active objects only, at any depth; a name with '/' is a path from a root.</summary>

@@ -134,11 +134,8 @@ namespace UnityEngine
 
     public class Material
     {
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-
         public void SetTexture(string name, Texture value)
         {
-            textures[name] = value;
         }
     }
 
@@ -201,11 +198,7 @@ namespace UnityEngine
 
         public static Camera main
         {
-            get
-            {
-                List<Camera> cams = Engine.Live<Camera>();
-                return cams.Find(c => c.tag == "MainCamera") ?? (cams.Count > 0 ? cams[0] : null);
-            }
+            get { return Engine.Live<Camera>().Find(c => c.tag == "MainCamera"); }
         }
 
         /// <summary>A plain top-down mapping: x across the screen, z up it, 100 pixels a unit.</summary>

@@ -106,8 +106,7 @@ namespace UnityEngine
         static readonly JsonSerializerOptions options = new JsonSerializerOptions
         {
             IncludeFields = true,
-            Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
-            NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowReadingFromString
+            Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping
         };
 
         public static T FromJson<T>(string json)

@@ -11,14 +11,23 @@ public class GameConsole
 {
     public const string Help = "命令: click PATH | toggle PATH on|off | axis -1|0|1 | touch X|off | wait SECONDS | pause | resume | show [PATH] | quit";
 
-    /// <summary>The first name is found like GameObject.Find, the rest below it.</summary>
+    /// <summary>The first name is found like GameObject.Find, the rest below it; #N is the N-th child, from 0.</summary>
     public static GameObject Find(string path)
     {
         string[] parts = path.Split('/');
         GameObject g = GameObject.Find(parts[0]);
         for (int i = 1; i < parts.Length && g != null; i++)
         {
-            Transform t = g.transform.Find(parts[i]);
+            Transform t;
+            if (parts[i].StartsWith("#"))
+            {
+                int n = int.Parse(parts[i].Substring(1));
+                t = n < g.transform.childCount ? g.transform.GetChild(n) : null;
+            }
+            else
+            {
+                t = g.transform.Find(parts[i]);
+            }
             g = t == null ? null : t.gameObject;
         }
         return g;

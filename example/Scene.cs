@@ -382,8 +382,9 @@ public static class Scene
         for (int i = 1; i <= 3; i++)
             Scroll(shirtObj.transform, "Scroll" + i);
         Btn(shirtObj.transform, "CloseButton");
+        ToggleGroup tabs = shirtObj.AddComponent<ToggleGroup>();
         for (int i = 1; i <= 3; i++)
-            Tgl(shirtObj.transform, "Toggle" + i, i == 1);
+            Tgl(shirtObj.transform, "Toggle" + i, i == 1).group = tabs;
         for (int i = 1; i <= 8; i++)
             Txt(shirtObj.transform, "Text" + i);
         Btn(shirtObj.transform, "Button");

@@ -191,10 +191,8 @@ public class JobTests
     {
         GameManager manager = Saved(s => { s.Balls = new System.Collections.Generic.List<int> { 3, 1, 0, 0, 0 }; });
         Run("click StartPanel/Equip", "wait 0.1");
-        Transform balls = GameConsole.Find("EquipPanel/Scroll1/Viewport/Content").transform;
-        Assert.Equal(5, balls.childCount);
-        balls.GetChild(1).GetComponent<Button>().Press();
-        Run("click EquipPanel/Button", "toggle EquipPanel/Toggle1 off");
+        Assert.Equal(5, GameConsole.Find("EquipPanel/Scroll1/Viewport/Content").transform.childCount);
+        Run("click EquipPanel/Scroll1/Viewport/Content/#1", "click EquipPanel/Button", "toggle EquipPanel/Toggle1 off");
         Assert.Equal("寸头", Launch.Text("EquipPanel/Text2"));
         Run("click EquipPanel/CloseButton");
         Assert.Equal(new[] { 2, 3, 0, 0, 0 }, SaveFile().Balls);
@@ -205,10 +203,14 @@ public class JobTests
     public void ShirtsShowAfterTabChangeAndUnlockByVideo()
     {
         GameManager manager = Saved(s => { s.Shirts = new System.Collections.Generic.List<int> { 3, 1, 0, 0, 0, 0, 0, 0, 0 }; });
-        Run("click StartPanel/Shirt", "toggle ShirtPanel/Toggle2 on", "click ShirtPanel/CloseButton", "click StartPanel/Shirt");
+        Run("click StartPanel/Shirt", "toggle ShirtPanel/Toggle2 on");
+        Assert.Equal((false, true, false), (Shown("ShirtPanel/Scroll1"), Shown("ShirtPanel/Scroll2"), GameConsole.Find("ShirtPanel/Toggle1").GetComponent<Toggle>().isOn));
+        Run("toggle ShirtPanel/Toggle2 off");
+        Assert.True(Shown("ShirtPanel/Scroll2"));
+        Run("click ShirtPanel/CloseButton", "click StartPanel/Shirt");
         Assert.Equal(new[] { 4, 3, 2 }, Enumerable.Range(1, 3).Select(i => GameConsole.Find("Canvas/ShirtPanel/Scroll" + i + "/Viewport/Content").transform.childCount));
         Assert.Equal("中国红", Launch.Text("ShirtPanel/Text2"));
-        GameConsole.Find("ShirtPanel/Scroll1/Viewport/Content").transform.GetChild(1).GetComponent<Button>().Press();
+        Run("click ShirtPanel/Scroll1/Viewport/Content/#1");
         Assert.Equal("+10", Launch.Text("ShirtPanel/Text4"));
         Run("click ShirtPanel/Button", "click ShirtPanel/CloseButton");
         Assert.Equal(new[] { 2, 3 }, SaveFile().Shirts.Take(2));

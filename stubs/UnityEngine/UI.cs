@@ -89,18 +89,42 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn = true;
+        ToggleGroup m_Group;
 
         public bool isOn
         {
             get { return m_IsOn; }
+            set { Set(value, m_Group); }
+        }
+
+        public ToggleGroup group
+        {
+            get { return m_Group; }
             set
             {
-                if (m_IsOn == value)
-                    return;
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
+                m_Group = value;
+                m_Group.toggles.Add(this);
             }
         }
+
+        /// <summary>In a group the toggle that is on stays on; one turned on turns the others off first, each raising its change.</summary>
+        void Set(bool value, ToggleGroup inGroup)
+        {
+            if (m_IsOn == value || (inGroup != null && !value))
+                return;
+            if (inGroup != null)
+                foreach (Toggle other in inGroup.toggles)
+                    if (other != this)
+                        other.Set(false, null);
+            m_IsOn = value;
+            onValueChanged.Invoke(value);
+        }
+    }
+
+    /// <summary>Toggles of which one is on at a time; nothing switches them all off.</summary>
+    public class ToggleGroup : Behaviour
+    {
+        internal readonly List<Toggle> toggles = new List<Toggle>();
     }
 
     public class Slider : Behaviour

@@ -144,6 +144,8 @@ public class GameConsole
         sb.AppendLine("球员 " + Where(player.transform));
         foreach (Transform o in GameObject.Find("Opponents").transform)
             sb.AppendLine("对手 " + o.name + " " + Where(o));
+        foreach (Role t in GameObject.Find("GameManager").GetComponent<GameManager>().playerTeammates.Where(t => t.gameObject.activeSelf))
+            sb.AppendLine("队友 " + t.name + " " + Where(t.transform));
         Transform balls = GameObject.Find("Balls").transform;
         sb.AppendLine("球 " + balls.childCount + ": " + string.Join(" ", balls.Cast<Transform>().Select(Where)));
         return sb.ToString().TrimEnd();

@@ -92,7 +92,8 @@ public class ADSManager : BaseManager<ADSManager>
     //提供对外的展示广告方法
     public void ShowRewardAd(string strParam)
     {
-        // With no ad ready, the caller gets false through both the callback and its named event.
+        // With no ad ready, the caller gets false through both the callback and its named event,
+        // and a new ad is requested, since a failed load is not retried by itself.
         if (rewardVideoAd == null)
         {
             if (_callBack != null)
@@ -101,6 +102,7 @@ public class ADSManager : BaseManager<ADSManager>
                 _callBack = null;
             }
             BaseManager<EventManager>.Instance.DispatchEvent(strParam, false);
+            LoadRewardVideoAd();
             return;
         }
 

@@ -42,8 +42,7 @@ public class RewardAdInteractionListener : IRewardAdInteractionListener
 
     public void OnRewardVerify(bool rewardVerify, int rewardAmount, string rewardName)
     {
-        // Any reward callback counts as verified; the rewardVerify argument is not checked.
-        _isVerify = true;
+        _isVerify = rewardVerify;
     }
 
 

@@ -327,5 +327,19 @@ public class JobTests
         BaseManager<ADSManager>.Instance.ShowRewardAd("AD_Test", b => result = b);
         Assert.False(result.Value);
         Assert.Equal(0, manager.gameStatus.VideoNumPerDay);
+
+        // A failed load is requested again when a video is asked for, so the network's return
+        // brings videos back.
+        ByteDance.Union.SDK.NoAd = false;
+        BaseManager<ADSManager>.Instance.ShowRewardAd("AD_Test", b => result = b);
+        BaseManager<ADSManager>.Instance.ShowRewardAd("AD_Test", b => result = b);
+        Assert.True(result.Value);
+
+        // A video closed without the SDK's verification pays nothing.
+        BaseManager<EventManager>.Instance.AddEventListener<bool>("AdClose", (key, b) => result = b);
+        RewardAdInteractionListener listener = new RewardAdInteractionListener();
+        listener.OnRewardVerify(false, 0, "");
+        listener.OnAdClose();
+        Assert.False(result.Value);
     }
 }

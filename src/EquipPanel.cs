@@ -122,6 +122,7 @@ public class EquipPanel : MonoBehaviour
     /// </summary>
     public void Show()
     {
+        Init();
         foreach (EquipStyle item in manager.ballList.balls)
         {
             GameObject obj = GameObject.Instantiate(box, Vector3.zero, Quaternion.identity);

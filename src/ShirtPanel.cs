@@ -152,6 +152,7 @@ public class ShirtPanel : MonoBehaviour
     }
     public void Show()
     {
+        Init();
         mote.SetActive(true);
         // A new box is created for every shirt on each Show; Close destroys them, so Show and
         // Close must stay paired or duplicates pile up.

@@ -426,6 +426,7 @@ public class EquipBox : MonoBehaviour
             }
             video.SetActive(false);
             btnSelect.gameObject.SetActive(true);
+            btnSelect.onClick.RemoveAllListeners();
             btnSelect.onClick.AddListener(() => { PutOn(); });
         }
         else

@@ -484,11 +484,12 @@ public class GameManager : MonoBehaviour
             fristOnLine = false;
             gameStatus = new GameStatus();
             gameStatus.ChapterBuffs = new List<BuffType>();
-            sceneBuffs = new List<BuffType>();
-            StreamReader sr = new StreamReader(Application.persistentDataPath + "/GameStatus.json");
-            gameStatus = JsonUtility.FromJson<GameStatus>(sr.ReadToEnd());
-            currentStage = GetStage(gameStatus.ChapterID, gameStatus.SceneID);
-            sr.Close();
+            using (StreamReader sr = new StreamReader(Application.persistentDataPath + "/GameStatus.json"))
+            {
+                gameStatus = JsonUtility.FromJson<GameStatus>(sr.ReadToEnd());
+                currentStage = GetStage(gameStatus.ChapterID, gameStatus.SceneID);
+                sr.Close();
+            }
             System.DateTime tNow = System.DateTime.Now;
             // A day runs from 05:00 to 05:00: before 5 am the boundary is yesterday's 05:00, e.g.
             // 03:00 on the 10th gives the 9th at 05:00.

@@ -45,7 +45,7 @@ public class Goal : MonoBehaviour
             // occur.
             imgPos[i] += 0.008f;
         }
-        for (int i = 0; i < imgPos.Count; i++)
+        for (int i = imgPos.Count - 1; i >= 0; i--)
         {
             if (imgPos[i] > 1.5)
             {

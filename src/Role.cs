@@ -437,22 +437,22 @@ public class Role : MonoBehaviour
             transform.position += flyDir * flySpeed * 0.02f;
             body_trans.Rotate(flyAngle);
             // After 0.1 s, the dropped buff icon moves toward the player, and its step grows with
-            // sec. It is removed when it comes within 0.2 or rises above the role.
+            // sec. When it comes within 0.2 or rises above the role, the player gets the buff and
+            // the icon is removed; the role flies on.
             if (carriedBuffImage && sec > 0.1f)
             {
                 Vector3 delta = manager.player.transform.position - carriedBuffImage.transform.position;
                 carriedBuffImage.transform.position += delta.normalized * sec * 0.4f;
                 if(delta.magnitude < 0.2f || carriedBuffImage.transform.position.y > transform.position.y)
                 {
+                    manager.player.GetBuff(carriedBuff);
                     Destroy(carriedBuffImage);
-                    break;
                 }
             }
             yield return new WaitForSecondsRealtime(0.02f);
         }
 
-        // Destroy takes effect only at the end of the frame, so an icon destroyed in the loop
-        // above still passes this check and the buff is still given.
+        // An icon that has not reached the player by the end of the flight gives its buff now.
         if (carriedBuffImage)
         {
             manager.player.GetBuff(carriedBuff);
@@ -498,6 +498,7 @@ public class Role : MonoBehaviour
             yield return new WaitForSecondsRealtime(0.02f);
         }
         transform.position = new Vector3(transform.position.x, 0, transform.position.z);
+        co.isTrigger = false;
 
         animator.SetInteger("PlayerStatus", 0);
         ShowCloud(landingCloud);
@@ -648,7 +649,7 @@ public class Role : MonoBehaviour
                 }
             }
         }
-        else
+        else if (type != RoleType.Model)
         {
             // Keeps the buff icon above a live opponent that carries a buff.
             if(type == RoleType.Opponent && carriedBuff != BuffType.Normal && blood > 0)
@@ -1101,7 +1102,10 @@ public class Role : MonoBehaviour
         imgPosNum.Add((int)type);
         if (type == BuffType.BigMan)
         {
-            StartCoroutine(BiggerOrSmaller(transform.localScale.x + manager.buffs.buffList[(int)type].BuffParam1));
+            // Grows from the size already aimed at, so a second buff during the growth still adds
+            // its full step.
+            playerProperty.bodySize += manager.buffs.buffList[(int)type].BuffParam1;
+            StartCoroutine(BiggerOrSmaller(playerProperty.bodySize));
         }
         else if (type == BuffType.MirrorBody)
         {
@@ -1195,7 +1199,7 @@ public class Role : MonoBehaviour
             GUI.DrawTexture(new Rect(pos.x - Screen.width * 0.15f * f, pos.y - Screen.width * 0.04f * f - imgPos[i], Screen.width * 0.3f * f, Screen.width * 0.08f * f), manager.allBuffText[imgPosNum[i]]);
             imgPos[i] += 1f;
         }
-        for(int i = 0; i < imgPos.Count; i++)
+        for(int i = imgPos.Count - 1; i >= 0; i--)
         {
             // Entries are dropped after 200 passes.
             if(imgPos[i] > 200)
@@ -1217,6 +1221,9 @@ public class Role : MonoBehaviour
             float delta = (f - transform.localScale.x) / 50;
             for (int i = 0; i < 50; i++)
             {
+                // A newer size change takes over from the scale reached so far.
+                if (f != playerProperty.bodySize)
+                    yield break;
                 transform.localScale += new Vector3(delta, delta, delta);
                 yield return new WaitForSecondsRealtime(0.02f);
             }

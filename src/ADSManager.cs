@@ -53,9 +53,9 @@ public class ADSManager : BaseManager<ADSManager>
 
         // When the SDK init callback runs it loads the first rewarded ad, whether or not init
         // succeeded.
-        Pangle.InitializeSDK(callbackmethod);
+        Pangle.InitializeSDK(OnSDKInitialized);
     }
-    static void callbackmethod(bool success, string message)
+    static void OnSDKInitialized(bool success, string message)
     {
         Debug.Log("```````初始化广告模块``````" + success + "-----" + message);
         BaseManager<ADSManager>.Instance.LoadRewardVideoAd();

@@ -55,29 +55,29 @@ public class EquipBox : MonoBehaviour
         btnSelect = btn;
         mode = 0;
         equip = q;
-        int l = 0;
-        l = manager.gameStatus.Balls[equip.ID-2000];
+        int state = 0;
+        state = manager.gameStatus.Balls[equip.ID-2000];
         icon.sprite = ballIcon[equip.ID-2000];
         // Only the equipped ball's model starts visible.
-        ballModels[equip.ID-2000].SetActive(l == 3);
+        ballModels[equip.ID-2000].SetActive(state == 3);
         star.SetActive(false);
         back[0].SetActive(true);
         back[1].SetActive(false);
         back[2].SetActive(false);
         selected.SetActive(false);
-        if (l == 0)
+        if (state == 0)
         {
             used.SetActive(false);
             video.SetActive(false);
             black.SetActive(true);
         }
-        else if (l == 1)
+        else if (state == 1)
         {
             used.SetActive(false);
             video.SetActive(true);
             black.SetActive(false);
         }
-        else if (l == 2)
+        else if (state == 2)
         {
             used.SetActive(false);
             video.SetActive(false);
@@ -105,27 +105,27 @@ public class EquipBox : MonoBehaviour
         icon.sprite = hairIcon[equip.ID - 1000];
         btnSelect = btn;
         mode = 1;
-        int l = 0;
-        l = manager.gameStatus.Hairs[equip.ID-1000];
+        int state = 0;
+        state = manager.gameStatus.Hairs[equip.ID-1000];
         
         star.SetActive(false);
         back[0].SetActive(true);
         back[1].SetActive(false);
         back[2].SetActive(false);
         selected.SetActive(false);
-        if (l == 0)
+        if (state == 0)
         {
             used.SetActive(false);
             video.SetActive(false);
             black.SetActive(true);
         }
-        else if (l == 1)
+        else if (state == 1)
         {
             used.SetActive(false);
             video.SetActive(true);
             black.SetActive(false);
         }
-        else if (l == 2)
+        else if (state == 2)
         {
             used.SetActive(false);
             video.SetActive(false);
@@ -154,8 +154,8 @@ public class EquipBox : MonoBehaviour
         mode = 2;
         shirtInfo = q;
         icon.sprite = shirtIcon[shirtInfo.ID];
-        int l = 0;
-        l = manager.gameStatus.Shirts[shirtInfo.ID];
+        int state = 0;
+        state = manager.gameStatus.Shirts[shirtInfo.ID];
         star.SetActive(true);
         if(shirtInfo.Quality == 0)
         {
@@ -175,19 +175,19 @@ public class EquipBox : MonoBehaviour
             back[2].SetActive(true);
         }
         selected.SetActive(false);
-        if (l == 0)
+        if (state == 0)
         {
             used.SetActive(false);
             video.SetActive(false);
             black.SetActive(true);
         }
-        else if (l == 1)
+        else if (state == 1)
         {
             used.SetActive(false);
             video.SetActive(true);
             black.SetActive(false);
         }
-        else if (l == 2)
+        else if (state == 2)
         {
             used.SetActive(false);
             video.SetActive(false);
@@ -446,33 +446,33 @@ public class EquipBox : MonoBehaviour
     /// </summary>
     void Update()
     {
-        int l = 0;
+        int state = 0;
         if (mode == 0)
         {
-            l = manager.gameStatus.Balls[equip.ID-2000];
+            state = manager.gameStatus.Balls[equip.ID-2000];
         }
         else if (mode == 1)
         {
-            l = manager.gameStatus.Hairs[equip.ID-1000];
+            state = manager.gameStatus.Hairs[equip.ID-1000];
         }
         else
         {
-            l = manager.gameStatus.Shirts[shirtInfo.ID];
+            state = manager.gameStatus.Shirts[shirtInfo.ID];
         }
         
-        if (l == 0)
+        if (state == 0)
         {
             used.SetActive(false);
             video.SetActive(false);
             black.SetActive(true);
         }
-        else if (l == 1)
+        else if (state == 1)
         {
             used.SetActive(false);
             video.SetActive(true);
             black.SetActive(false);
         }
-        else if (l == 2)
+        else if (state == 2)
         {
             used.SetActive(false);
             video.SetActive(false);

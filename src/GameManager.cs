@@ -21,7 +21,7 @@ public class GameManager : MonoBehaviour
     [HideInInspector] public bool freeze;//冻结 玩家跟 对手 不能动 射门
     [HideInInspector] public Goal goal;//球门
     [HideInInspector] public Animator camAnimator;//摄像头动画
-    [HideInInspector] public GameObject tempObject;//计数专用
+    [HideInInspector] public GameObject buffObjects;//场上的buff们
     [HideInInspector] public GameObject buffCanvas;//计数专用
     [HideInInspector] public Text text;//fps 文本 用来调试
     [HideInInspector] public List<Role> playerTeammates;
@@ -54,7 +54,7 @@ public class GameManager : MonoBehaviour
     [HideInInspector] public float shirtStrength;//当前头巾提供的力量
     [HideInInspector] public int[] shirtCount;//每种特效球拥有的数量
 
-    [HideInInspector] public bool fristOnLine;//是否第一次进游戏 第二天开始任务完成数要减半
+    [HideInInspector] public bool firstOnLine;//是否第一次进游戏 第二天开始任务完成数要减半
 
     private OfflinePrizePanel offlinePrizePanel;//离线奖励界面
 
@@ -79,7 +79,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        tempObject = GameObject.Find("Buffs");
+        buffObjects = GameObject.Find("Buffs");
         buffCanvas = GameObject.Find("BuffCanvas");
         goldPanel = GameObject.Find("Canvas").transform.Find("GoldPanel").GetComponent<GoldPanel>();
         vsPanel = GameObject.Find("Canvas").transform.Find("VsPanel").GetComponent<VsPanel>();
@@ -290,9 +290,9 @@ public class GameManager : MonoBehaviour
         {
             Destroy(opponents.transform.GetChild(i).gameObject);
         }
-        for (int i = 0; i < tempObject.transform.childCount; i++)
+        for (int i = 0; i < buffObjects.transform.childCount; i++)
         {
-            Destroy(tempObject.transform.GetChild(i).gameObject);
+            Destroy(buffObjects.transform.GetChild(i).gameObject);
         }
         for (int i = 0; i < buffCanvas.transform.childCount; i++)
         {
@@ -327,19 +327,19 @@ public class GameManager : MonoBehaviour
             return null;
         }
         // The running counter gives each ball a unique name.
-        i++;
+        ballNumber++;
         GameObject ball = Instantiate(Resources.Load<GameObject>("Ball"));
         ball.transform.parent = balls.transform;
         ball.transform.position = pos;
         ball.transform.localScale = new Vector3(player.playerProperty.bigBall, player.playerProperty.bigBall, player.playerProperty.bigBall);
         ball.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, -1);
-        ball.name = i.ToString();
+        ball.name = ballNumber.ToString();
         // Layer 6 marks this as a newly shot ball.
         ball.layer = 6;//自己射出的球才会算是新球
         ball.GetComponent<Ball>().type = type;
         return ball.GetComponent<Ball>();
     }
-    private int i = 0;
+    private int ballNumber = 0;
 
     public void Restart()
     {
@@ -410,7 +410,7 @@ public class GameManager : MonoBehaviour
     private void CreateOpponentTeam(string team)
     {
         List<int> teammatesIndex = new List<int>();
-        List<Role> teummates = new List<Role>();
+        List<Role> teammates = new List<Role>();
         for (int i = 0; i < roles.roles.Length; i++)
         {
             RoleInfo roleInfo = roles.roles[i];
@@ -421,20 +421,20 @@ public class GameManager : MonoBehaviour
                 Role roleComponent = obj.GetComponent<Role>();
                 roleComponent.Init(roleInfo, RoleType.Opponent);
                 teammatesIndex.Add(i);
-                teummates.Add(roleComponent);
+                teammates.Add(roleComponent);
             }
         }
         // Links each opponent to the others listed in its Teammates by object name; i != k
         // prevents linking a role to itself.
-        for (int i = 0; i < teummates.Count; i++)
+        for (int i = 0; i < teammates.Count; i++)
         {
             for (int j = 0; j < roles.roles[teammatesIndex[i]].Teammates.Length; j++)
             {
-                for (int k = 0; k < teummates.Count; k++)
+                for (int k = 0; k < teammates.Count; k++)
                 {
-                    if (i != k && roles.roles[teammatesIndex[i]].Teammates[j] == teummates[k].name)
+                    if (i != k && roles.roles[teammatesIndex[i]].Teammates[j] == teammates[k].name)
                     {
-                        teummates[i].teammates.Add(teummates[k]);
+                        teammates[i].teammates.Add(teammates[k]);
                     }
                 }
             }
@@ -444,7 +444,7 @@ public class GameManager : MonoBehaviour
     private void CreateTeammate()
     {
         List<int> teammatesIndex = new List<int>();
-        List<Role> teummates = new List<Role>();
+        List<Role> teammates = new List<Role>();
         for (int i = 0; i < roles.roles.Length; i++)
         {
             RoleInfo roleInfo = roles.roles[i];
@@ -458,19 +458,19 @@ public class GameManager : MonoBehaviour
                 Role roleComponent = obj.GetComponent<Role>();
                 roleComponent.Init(roleInfo, RoleType.Teammate);
                 teammatesIndex.Add(i);
-                teummates.Add(roleComponent);
+                teammates.Add(roleComponent);
                 playerTeammates.Add(roleComponent);
             }
         }
-        for (int i = 0; i < teummates.Count; i++)
+        for (int i = 0; i < teammates.Count; i++)
         {
             for (int j = 0; j < roles.roles[teammatesIndex[i]].Teammates.Length; j++)
             {
-                for (int k = 0; k < teummates.Count; k++)
+                for (int k = 0; k < teammates.Count; k++)
                 {
-                    if (i != k && roles.roles[teammatesIndex[i]].Teammates[j] == teummates[k].name)
+                    if (i != k && roles.roles[teammatesIndex[i]].Teammates[j] == teammates[k].name)
                     {
-                        teummates[i].teammates.Add(teummates[k]);
+                        teammates[i].teammates.Add(teammates[k]);
                     }
                 }
             }
@@ -481,7 +481,7 @@ public class GameManager : MonoBehaviour
     {
         if (File.Exists(Application.persistentDataPath + "/GameStatus.json"))//如果有 加载玩家数据
         {
-            fristOnLine = false;
+            firstOnLine = false;
             gameStatus = new GameStatus();
             gameStatus.ChapterBuffs = new List<BuffType>();
             using (StreamReader sr = new StreamReader(Application.persistentDataPath + "/GameStatus.json"))
@@ -519,7 +519,7 @@ public class GameManager : MonoBehaviour
         }
         else//否则 创建新存档
         {
-            fristOnLine = true;
+            firstOnLine = true;
             gameStatus = new GameStatus();
             gameStatus.ChapterBuffs = new List<BuffType>();
             sceneBuffs = new List<BuffType>();

@@ -266,23 +266,23 @@ public class ResultPanel : MonoBehaviour
         if (manager.currentStage.SceneID != 1)
         {
             int[] buffs = (int[])manager.GetStage(manager.currentStage.ChapterID, manager.currentStage.SceneID - 1).buffs.Clone();
-            // buffs1 holds how many more times each buff may be picked this chapter: BuffParam2
+            // buffsLeft holds how many more times each buff may be picked this chapter: BuffParam2
             // minus the picks already in ChapterBuffs.
-            int[] buffs1 = new int[manager.buffs.buffList.Length];
+            int[] buffsLeft = new int[manager.buffs.buffList.Length];
             for (int i = 0; i < manager.buffs.buffList.Length; i++)
             {
-                buffs1[i] = manager.buffs.buffList[i].BuffParam2;
+                buffsLeft[i] = manager.buffs.buffList[i].BuffParam2;
             }
             for (int i = 0; i < manager.gameStatus.ChapterBuffs.Count; i++)
             {
-                buffs1[(int)manager.gameStatus.ChapterBuffs[i]]--;
+                buffsLeft[(int)manager.gameStatus.ChapterBuffs[i]]--;
             }
 
             //1
             int m = (int)(Random.value * 100f) % buffs.Length;
             for (int i = 0; i < buffs.Length; i++)
             {
-                if (buffs[m] > 0 && buffs1[m] > 0)
+                if (buffs[m] > 0 && buffsLeft[m] > 0)
                 {
                     buffCard1.SetBuff((BuffType)m);
                     break;
@@ -296,7 +296,7 @@ public class ResultPanel : MonoBehaviour
             m = (int)(Random.value * 200f) % buffs.Length;
             for (int i = 0; i < buffs.Length; i++)
             {
-                if (buffs[m] > 0 && m != (int)(buffCard1.type) && buffs1[m] > 0)
+                if (buffs[m] > 0 && m != (int)(buffCard1.type) && buffsLeft[m] > 0)
                 {
                     buffCard2.SetBuff((BuffType)m);
                     break;
@@ -309,7 +309,7 @@ public class ResultPanel : MonoBehaviour
             m = (int)(Random.value * 300f) % buffs.Length;
             for (int i = 0; i < buffs.Length; i++)
             {
-                if (buffs[m] > 0 && m != (int)(buffCard1.type) && m != (int)(buffCard2.type) && buffs1[m] > 0)
+                if (buffs[m] > 0 && m != (int)(buffCard1.type) && m != (int)(buffCard2.type) && buffsLeft[m] > 0)
                 {
                     buffCard3.SetBuff((BuffType)m);
                     break;

@@ -22,7 +22,7 @@ public class Role : MonoBehaviour
     [HideInInspector]
     public List<Role> teammates;
     private bool IsTouchDown;
-    private Vector3 LastMoustPos;
+    private Vector3 LastMousePos;
     private Animator animator;
     private int status;
     private float blood;
@@ -977,7 +977,7 @@ public class Role : MonoBehaviour
     //初始化关卡里面的buff
     public void InitBuff()
     {
-        int bi = 0;
+        int mirrorPairs = 0;
         if (type == RoleType.Player)
         {
             for (int i = 0; i < manager.gameStatus.ChapterBuffs.Count; i++)
@@ -988,24 +988,23 @@ public class Role : MonoBehaviour
                 }
                 else if (manager.gameStatus.ChapterBuffs[i] == BuffType.MirrorBody)
                 {
-                    // bi counts the mirror pairs turned on. Any mirror buff after the third is
-                    // ignored.
-                    if (bi == 0)
+                    // Any mirror buff after the third is ignored.
+                    if (mirrorPairs == 0)
                     {
-                        bi = 1;
+                        mirrorPairs = 1;
                         mirrorBody[0].gameObject.SetActive(true);
                         mirrorBody[1].gameObject.SetActive(true);
                         co.size = new Vector3(co.size.x + 0.86f, co.size.y, co.size.z);
-                    }else if (bi == 1)
+                    }else if (mirrorPairs == 1)
                     {
-                        bi = 2;
+                        mirrorPairs = 2;
                         mirrorBody[2].gameObject.SetActive(true);
                         mirrorBody[3].gameObject.SetActive(true);
                         co.size = new Vector3(co.size.x + 0.86f, co.size.y, co.size.z);
                     }
-                    else if (bi == 2)
+                    else if (mirrorPairs == 2)
                     {
-                        bi = 3;
+                        mirrorPairs = 3;
                         mirrorBody[4].gameObject.SetActive(true);
                         mirrorBody[5].gameObject.SetActive(true);
                         co.size = new Vector3(co.size.x + 0.86f, co.size.y, co.size.z);

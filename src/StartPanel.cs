@@ -136,10 +136,10 @@ public class StartPanel:MonoBehaviour{
 		}
 		// The first call of a session starts a match straight away. The flag is cleared
 		// afterwards, so later calls only show the screen.
-		if (manager.fristOnLine)
+		if (manager.firstOnLine)
 		{
             OnStartButtonClick();
-            manager.fristOnLine = false;
+            manager.firstOnLine = false;
         }
     }
 

@@ -34,7 +34,7 @@ public class UpCard : MonoBehaviour
     /// Ad callback. A successful ad grants the level for free, with no gold taken and no
     /// UpNumPerDay increment. Unlike Click, this path does not call SaveGame here.
     /// </summary>
-    private void OnAdRrsult(bool bRes)
+    private void OnAdResult(bool bRes)
     {
         if (bRes)
         {
@@ -103,8 +103,8 @@ public class UpCard : MonoBehaviour
             }
             else if (manager.gameStatus.Gold + 1000 >= manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel - 1].ShootSpeedUpCost)
             {
-                // The level is only raised later, in OnAdRrsult, when the ad reports success.
-                BaseManager<ADSManager>.Instance.ShowRewardAd(_adKey, OnAdRrsult);
+                // The level is only raised later, in OnAdResult, when the ad reports success.
+                BaseManager<ADSManager>.Instance.ShowRewardAd(_adKey, OnAdResult);
             }
             else
             {
@@ -123,7 +123,7 @@ public class UpCard : MonoBehaviour
             }
             else if (manager.gameStatus.Gold + 1000 >= manager.growthList.growth[manager.gameStatus.MoveSpeedUpLevel - 1].MoveSpeedUpCost)
             {
-                BaseManager<ADSManager>.Instance.ShowRewardAd(_adKey, OnAdRrsult);
+                BaseManager<ADSManager>.Instance.ShowRewardAd(_adKey, OnAdResult);
             }
             else
             {
@@ -147,7 +147,7 @@ public class UpCard : MonoBehaviour
             }
             else if (manager.gameStatus.Gold + 1000 >= manager.growthList.growth[manager.gameStatus.UniqueSkillLevel - 1].UniqueSkillCost)
             {
-                BaseManager<ADSManager>.Instance.ShowRewardAd(_adKey, OnAdRrsult);
+                BaseManager<ADSManager>.Instance.ShowRewardAd(_adKey, OnAdResult);
             }
             else
             {

@@ -48,8 +48,8 @@ public class ADSManager : BaseManager<ADSManager>
     public override void Init()
     {
         //添加事件监听
-        BaseManager<EventManager>.Instance.AddEventListener<bool, RewardVideoAd>("RewardVideoLoad", OnLoadRewardAd);
-        BaseManager<EventManager>.Instance.AddEventListener<bool>("AdClose", OnCloseAd);
+        BaseManager<EventManager>.Instance.AddEventListener<bool, RewardVideoAd>(CmdConst.RewardVideoLoad, OnLoadRewardAd);
+        BaseManager<EventManager>.Instance.AddEventListener<bool>(CmdConst.AdClose, OnCloseAd);
 
         // When the SDK init callback runs it loads the first rewarded ad, whether or not init
         // succeeded.
@@ -98,7 +98,7 @@ public class ADSManager : BaseManager<ADSManager>
         {
             if (_callBack != null)
             {
-                _callBack?.Invoke(false);
+                _callBack.Invoke(false);
                 _callBack = null;
             }
             BaseManager<EventManager>.Instance.DispatchEvent(strParam, false);
@@ -141,7 +141,7 @@ public class ADSManager : BaseManager<ADSManager>
 
         if (_callBack != null)
         {
-            _callBack?.Invoke(isVerify);
+            _callBack.Invoke(isVerify);
             _callBack = null;
         }
 

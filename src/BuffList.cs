@@ -122,7 +122,7 @@ public class  BuffList : MonoBehaviour {
                 start = (start+1)%buffs.Length;
         }
         // The choice panel opens only after the ad reports success.
-        BaseManager<ADSManager>.Instance.ShowRewardAd("AD_BuffReRoll", OnAdRes );
+        BaseManager<ADSManager>.Instance.ShowRewardAd(CmdConst.AD_BuffReRoll, OnAdRes );
     }
 
     void OnAdRes( bool bRes) {

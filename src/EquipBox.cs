@@ -55,8 +55,7 @@ public class EquipBox : MonoBehaviour
         btnSelect = btn;
         mode = 0;
         equip = q;
-        int state = 0;
-        state = manager.gameStatus.Balls[equip.ID-2000];
+        int state = manager.gameStatus.Balls[equip.ID-2000];
         icon.sprite = ballIcon[equip.ID-2000];
         // Only the equipped ball's model starts visible.
         ballModels[equip.ID-2000].SetActive(state == 3);
@@ -105,8 +104,7 @@ public class EquipBox : MonoBehaviour
         icon.sprite = hairIcon[equip.ID - 1000];
         btnSelect = btn;
         mode = 1;
-        int state = 0;
-        state = manager.gameStatus.Hairs[equip.ID-1000];
+        int state = manager.gameStatus.Hairs[equip.ID-1000];
         
         star.SetActive(false);
         back[0].SetActive(true);
@@ -154,8 +152,7 @@ public class EquipBox : MonoBehaviour
         mode = 2;
         shirtInfo = q;
         icon.sprite = shirtIcon[shirtInfo.ID];
-        int state = 0;
-        state = manager.gameStatus.Shirts[shirtInfo.ID];
+        int state = manager.gameStatus.Shirts[shirtInfo.ID];
         star.SetActive(true);
         if(shirtInfo.Quality == 0)
         {
@@ -353,8 +350,7 @@ public class EquipBox : MonoBehaviour
     {
         if (mode == 0)
         {
-            int i = 0;
-            for(;i< manager.gameStatus.Balls.Count;i++)
+            for (int i = 0; i < manager.gameStatus.Balls.Count; i++)
             {
                 if(manager.gameStatus.Balls[i]==3)
                 {
@@ -365,8 +361,7 @@ public class EquipBox : MonoBehaviour
             
         }else if(mode==1)
         {
-            int i = 0;
-            for (; i < manager.gameStatus.Hairs.Count; i++)
+            for (int i = 0; i < manager.gameStatus.Hairs.Count; i++)
             {
                 if (manager.gameStatus.Hairs[i] == 3)
                 {
@@ -379,8 +374,7 @@ public class EquipBox : MonoBehaviour
         }
         else
         {
-            int i = 0;
-            for (; i < manager.gameStatus.Shirts.Count; i++)
+            for (int i = 0; i < manager.gameStatus.Shirts.Count; i++)
             {
                 if (manager.gameStatus.Shirts[i] == 3)
                 {
@@ -399,7 +393,7 @@ public class EquipBox : MonoBehaviour
 
     private void Advertising()
     {
-        BaseManager<ADSManager>.Instance.ShowRewardAd("AD_Jiesuozhuangban", OnAdRes);
+        BaseManager<ADSManager>.Instance.ShowRewardAd(CmdConst.AD_Jiesuozhuangban, OnAdRes);
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ public class FreeGoldPanel : MonoBehaviour
 
     void Advertising()
     {
-        BaseManager<ADSManager>.Instance.ShowRewardAd("AD_Mianfeijinbi", OnAdRes);
+        BaseManager<ADSManager>.Instance.ShowRewardAd(CmdConst.AD_Mianfeijinbi, OnAdRes);
     }
 
     IEnumerator Popup()
@@ -36,7 +36,7 @@ public class FreeGoldPanel : MonoBehaviour
         for (int i = 0; i < 10; i++)
         {
             // Scales 0, 0.1 … 0.9 every 0.02 seconds, then snaps to full size.
-            root.localScale = new Vector3(1, 1, 1) * (float)i / 10f;
+            root.localScale = new Vector3(1, 1, 1) * i / 10f;
             yield return new WaitForSeconds(0.02f);
         }
         root.localScale = new Vector3(1, 1, 1);

@@ -370,7 +370,7 @@ public class GameManager : MonoBehaviour
         passedTime += Time.deltaTime; //增加时间，是判断循环中的时间条件的 
         if (passedTime >= fpsByDeltatime)
         {
-            realtimeFPS = (float)frameCount / passedTime; //计算公式 
+            realtimeFPS = frameCount / passedTime; //计算公式 
             DebugLog("FPS:  " + realtimeFPS.ToString("f1"));
             passedTime = 0;
             frameCount = 0;
@@ -416,7 +416,7 @@ public class GameManager : MonoBehaviour
             RoleInfo roleInfo = roles.roles[i];
             if (roleInfo.Team == team)
             {
-                GameObject obj = Instantiate(Resources.Load<GameObject>("Role") as GameObject);
+                GameObject obj = Instantiate(Resources.Load<GameObject>("Role"));
                 obj.transform.parent = opponents.transform;
                 Role roleComponent = obj.GetComponent<Role>();
                 roleComponent.Init(roleInfo, RoleType.Opponent);
@@ -451,7 +451,7 @@ public class GameManager : MonoBehaviour
             // The player's team is chosen by this exact team string in the Roles data.
             if (roleInfo.Team == "玩家队")
             {
-                GameObject obj = Instantiate(Resources.Load<GameObject>("Role") as GameObject);
+                GameObject obj = Instantiate(Resources.Load<GameObject>("Role"));
                 // Created inactive and not parented, so the teammates stay hidden until something
                 // enables them.
                 obj.SetActive(false);

@@ -64,6 +64,6 @@ public class Helper : MonoBehaviour
         // CreateBall can return null when the ball cap is reached, and the ball can be destroyed
         // before Shoot runs.
         if (ball)
-            ball.GetComponent<Ball>().SetVelocity(manager.player.transform.position - ball.transform.position, 15, 3, 0);
+            ball.SetVelocity(manager.player.transform.position - ball.transform.position, 15, 3, 0);
     }
 }

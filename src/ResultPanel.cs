@@ -94,7 +94,7 @@ public class ResultPanel : MonoBehaviour
 
     void BushiButton()
     {
-        BaseManager<ADSManager>.Instance.ShowRewardAd("AD_Fuhuo", OnFuhuo);
+        BaseManager<ADSManager>.Instance.ShowRewardAd(CmdConst.AD_Fuhuo, OnFuhuo);
     }
     public void Show(bool b)
     {
@@ -142,7 +142,7 @@ public class ResultPanel : MonoBehaviour
 
                 // The stage was cleared. The order below matters: every value read from
                 // currentStage (prize, reward, PrizeValue, previous scene) must be taken before
-                // line 171 moves currentStage to the next stage.
+                // currentStage moves to the next stage below.
                 StageInfo nextStage = manager.GetStage(manager.currentStage.ChapterID,manager.currentStage.SceneID+1);
                 //下一个关卡
                 if (nextStage == null)
@@ -421,7 +421,7 @@ public class ResultPanel : MonoBehaviour
         slider.value = min;
         yield return new WaitForSecondsRealtime(0.1f);
         // The bar moves 0.05 every 0.02 s of real time, so it is unaffected by timeScale. The loop
-        // can overshoot max by up to one step, so line 394 prints the exact target.
+        // can overshoot max by up to one step, so the text is set to the exact target after it.
         while (slider.value < max)
         {
             jinduText.text = ((int)(slider.value * 100)).ToString() + "%";

@@ -21,7 +21,7 @@ public class RewardAdInteractionListener : IRewardAdInteractionListener
     public void OnAdClose()
     {
         //关闭广告，变量代表是否获得奖励
-        BaseManager<EventManager>.Instance.DispatchEvent("AdClose", _isVerify);
+        BaseManager<EventManager>.Instance.DispatchEvent(CmdConst.AdClose, _isVerify);
 
     }
 

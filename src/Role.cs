@@ -853,15 +853,15 @@ public class Role : MonoBehaviour
                     // speed. Otherwise it gets the normal shot.
                     if (playerProperty.doingUniqueSkill && manager.gameStatus.Skill == UniqueSkill.FireBall)
                     {
-                        other.gameObject.GetComponent<Ball>().type = BallType.Fire;
-                        other.gameObject.GetComponent<Ball>().PlayerShoot(status, (
+                        collideBall.type = BallType.Fire;
+                        collideBall.PlayerShoot(status, (
                             manager.growthList.growth[0].MaxShootSpeed * playerProperty.shootSpeedUp + manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].MaxShootSpeed + manager.shirtStrength) * 1.2f,
                             manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].MinShootSpeed,
                             manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].DeclineSpeed);
                     }
                     else
                     {
-                        other.gameObject.GetComponent<Ball>().PlayerShoot(status, (manager.growthList.growth[0].MaxShootSpeed * playerProperty.shootSpeedUp + manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].MaxShootSpeed + manager.shirtStrength), manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].MinShootSpeed, manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].DeclineSpeed);
+                        collideBall.PlayerShoot(status, (manager.growthList.growth[0].MaxShootSpeed * playerProperty.shootSpeedUp + manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].MaxShootSpeed + manager.shirtStrength), manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].MinShootSpeed, manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel].DeclineSpeed);
                     }
                 }
             }
@@ -892,7 +892,7 @@ public class Role : MonoBehaviour
                         if (teammates[id - 1].transform.position.z < transform.position.z)
                         {
                             Vector3 delta = teammates[id - 1].transform.position - collideBall.transform.position;
-                            other.gameObject.GetComponent<Ball>().SetVelocity(delta, roleInfo.MaxShootSpeed, roleInfo.MinShootSpeed, roleInfo.DeclineSpeed);
+                            collideBall.SetVelocity(delta, roleInfo.MaxShootSpeed, roleInfo.MinShootSpeed, roleInfo.DeclineSpeed);
                             forward = delta;
                         }
                         else
@@ -906,7 +906,7 @@ public class Role : MonoBehaviour
                         if (teammates[id - 1].transform.position.z > transform.position.z)
                         {
                             Vector3 delta = teammates[id - 1].transform.position - collideBall.transform.position;
-                            other.gameObject.GetComponent<Ball>().SetVelocity(delta, roleInfo.MaxShootSpeed, roleInfo.MinShootSpeed, roleInfo.DeclineSpeed);
+                            collideBall.SetVelocity(delta, roleInfo.MaxShootSpeed, roleInfo.MinShootSpeed, roleInfo.DeclineSpeed);
                             forward = delta;
                         }
                         else

@@ -102,7 +102,7 @@ public class StartPanel:MonoBehaviour{
         opponentTeam.text =  manager.currentStage.Team;
 		// Progress is the count of cleared stages out of ten: SceneID 4 gives 0.3, and SceneID 1
 		// gives an empty bar.
-		slider.value = (float) (manager.currentStage.SceneID - 1) *0.1f;
+		slider.value = (manager.currentStage.SceneID - 1) *0.1f;
 		// scenes needs at least ten entries. Stages before the current one get star[0], the
 		// current one gets star[1], and later ones are hidden.
 		for(int i =0;i < 10;i++)

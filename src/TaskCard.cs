@@ -38,7 +38,7 @@ public class TaskCard : MonoBehaviour
     void Advertising()
     {
         // The reward is only paid in the callback, and only when the ad reports success.
-        ADSManager.Instance.ShowRewardAd("AD_Renwufanbei", OnAdRes);
+        ADSManager.Instance.ShowRewardAd(CmdConst.AD_Renwufanbei, OnAdRes);
     }
     void OnAdRes(bool bRes)
     {
@@ -203,7 +203,7 @@ public class TaskCard : MonoBehaviour
             value = task.Aim;
         }
         // An Aim of 0 always falls into the else branch, so value is 0 and 0/0 gives NaN.
-        slider.value = (float)value / (float)task.Aim;
+        slider.value = (float)value / task.Aim;
         textAim.text = value.ToString() + "/" + task.Aim.ToString();
     }
     public void SetTask(Task t)

@@ -65,17 +65,17 @@ public class UpCard : MonoBehaviour
     /// </summary>
     private string GetAdKeyWithType()
     {
-        string adKey = "AD_LiLiang";
+        string adKey = CmdConst.AD_LiLiang;
         switch (type)
         {
             case 0:
-                adKey = "AD_LiLiang";
+                adKey = CmdConst.AD_LiLiang;
                 break;
             case 1:
-                adKey = "AD_SuDu";
+                adKey = CmdConst.AD_SuDu;
                 break;
             case 2:
-                adKey = "AD_DaZhao"; 
+                adKey = CmdConst.AD_DaZhao; 
                 break;
         }
         return adKey;
@@ -211,7 +211,7 @@ public class UpCard : MonoBehaviour
                 transform.Find("Button").Find("Image2").gameObject.SetActive(true);
                 transform.Find("Button").Find("Text1").gameObject.SetActive(true);
                 transform.Find("Button").Find("Text1").GetComponent<Text>().text = manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel - 1].ShootSpeedUpCost + "";
-                transform.transform.Find("Button").Find("Text1").GetComponent<Text>().color = Color.black;
+                transform.Find("Button").Find("Text1").GetComponent<Text>().color = Color.black;
                 transform.Find("Button").Find("Image4").gameObject.SetActive(false);
                 transform.Find("Button").Find("Text2").gameObject.SetActive(false);
                 transform.Find("Button").Find("Text3").gameObject.SetActive(false);
@@ -229,7 +229,7 @@ public class UpCard : MonoBehaviour
                 transform.Find("Button").Find("Image2").gameObject.SetActive(true);
                 transform.Find("Button").Find("Text1").gameObject.SetActive(true);
                 transform.Find("Button").Find("Text1").GetComponent<Text>().text = manager.growthList.growth[manager.gameStatus.ShootSpeedUpLevel - 1].ShootSpeedUpCost + "";
-                transform.transform.Find("Button").Find("Text1").GetComponent<Text>().color = Color.red;
+                transform.Find("Button").Find("Text1").GetComponent<Text>().color = Color.red;
                 transform.Find("Button").Find("Image4").gameObject.SetActive(false);
                 transform.Find("Button").Find("Text2").gameObject.SetActive(false);
                 transform.Find("Button").Find("Text3").gameObject.SetActive(false);
@@ -256,7 +256,7 @@ public class UpCard : MonoBehaviour
                 transform.Find("Button").Find("Image2").gameObject.SetActive(true);
                 transform.Find("Button").Find("Text1").gameObject.SetActive(true);
                 transform.Find("Button").Find("Text1").GetComponent<Text>().text = manager.growthList.growth[manager.gameStatus.MoveSpeedUpLevel - 1].MoveSpeedUpCost + "";
-                transform.transform.Find("Button").Find("Text1").GetComponent<Text>().color = Color.black;
+                transform.Find("Button").Find("Text1").GetComponent<Text>().color = Color.black;
                 transform.Find("Button").Find("Image4").gameObject.SetActive(false);
                 transform.Find("Button").Find("Text2").gameObject.SetActive(false);
                 transform.Find("Button").Find("Text3").gameObject.SetActive(false);
@@ -274,7 +274,7 @@ public class UpCard : MonoBehaviour
                 transform.Find("Button").Find("Image2").gameObject.SetActive(true);
                 transform.Find("Button").Find("Text1").gameObject.SetActive(true);
                 transform.Find("Button").Find("Text1").GetComponent<Text>().text = manager.growthList.growth[manager.gameStatus.MoveSpeedUpLevel - 1].MoveSpeedUpCost + "";
-                transform.transform.Find("Button").Find("Text1").GetComponent<Text>().color = Color.red;
+                transform.Find("Button").Find("Text1").GetComponent<Text>().color = Color.red;
                 transform.Find("Button").Find("Image4").gameObject.SetActive(false);
                 transform.Find("Button").Find("Text2").gameObject.SetActive(false);
                 transform.Find("Button").Find("Text3").gameObject.SetActive(false);
@@ -301,7 +301,7 @@ public class UpCard : MonoBehaviour
                 transform.Find("Button").Find("Image2").gameObject.SetActive(true);
                 transform.Find("Button").Find("Text1").gameObject.SetActive(true);
                 transform.Find("Button").Find("Text1").GetComponent<Text>().text = manager.growthList.growth[manager.gameStatus.UniqueSkillLevel - 1].UniqueSkillCost + "";
-                transform.transform.Find("Button").Find("Text1").GetComponent<Text>().color = Color.black;
+                transform.Find("Button").Find("Text1").GetComponent<Text>().color = Color.black;
                 transform.Find("Button").Find("Image4").gameObject.SetActive(false);
                 transform.Find("Button").Find("Text2").gameObject.SetActive(false);
                 transform.Find("Button").Find("Text3").gameObject.SetActive(false);
@@ -319,7 +319,7 @@ public class UpCard : MonoBehaviour
                 transform.Find("Button").Find("Image2").gameObject.SetActive(true);
                 transform.Find("Button").Find("Text1").gameObject.SetActive(true);
                 transform.Find("Button").Find("Text1").GetComponent<Text>().text = manager.growthList.growth[manager.gameStatus.UniqueSkillLevel - 1].UniqueSkillCost + "";
-                transform.transform.Find("Button").Find("Text1").GetComponent<Text>().color = Color.red;
+                transform.Find("Button").Find("Text1").GetComponent<Text>().color = Color.red;
                 transform.Find("Button").Find("Image4").gameObject.SetActive(false);
                 transform.Find("Button").Find("Text2").gameObject.SetActive(false);
                 transform.Find("Button").Find("Text3").gameObject.SetActive(false);
